@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class CFX_Demo_RandomDirectionTranslate : MonoBehaviour
+{
+	public float speed = 30f;
+	public Vector3 baseDir = Vector3.zero;
+	public Vector3 axis = Vector3.forward;
+	public bool gravity;
+    
+	Vector3 dir;
+
+	void Start()
+	{
+		// Normalized before scaling, so a zero axis component removes that direction and shortens
+		// the vector.
+		dir = new Vector3(Random.Range(0f, 360), Random.Range(0f, 360), Random.Range(0f, 360)).normalized;
+		dir.Scale(axis);
+		dir += baseDir;
+	}
+	void Update()
+	{
+		transform.Translate(dir*speed*Time.deltaTime);
+		if(gravity)
+			transform.Translate(Physics.gravity*Time.deltaTime);
+	}
+}
