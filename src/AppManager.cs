@@ -66,8 +66,8 @@ public class AppManager : MonoBehaviour
     {
         end.SetActive(true);
 
-        happinessText.text = happinessToShow.ToString();
-        moneyText.text = money.ToString();
+        happinessText1.text = happinessToShow.ToString();
+        moneyText2.text = money.ToString();
     }
 
     private void Update()
@@ -93,8 +93,8 @@ public class AppManager : MonoBehaviour
     {
         CrowdMember[] crowdMembers = crowdHolder.GetComponentsInChildren<CrowdMember>();
 
-        // 0.2 per puke, rounded up: 3 pukes give ceil(0.6) = 1, and 6 give 2.
-        int happinessToAdd = Mathf.CeilToInt(0.2f * pukes);
+        // 0.2 per puke, rounded up, is taken off: 3 pukes take ceil(0.6) = 1, and 6 take 2.
+        int happinessToAdd = -Mathf.CeilToInt(0.2f * pukes);
 
         // A repaired track adds 1 per second and a broken one removes 1.
         if(djBox.IsTrackRepaired())

@@ -49,8 +49,8 @@ public class DrinkQueue : MonoBehaviour
         // Dictionary.Add throws if the same member is queued twice.
         drinksDict.Add(crowdMember, new Drink());
 
-        // The new count is one past the member's zero-based index.
-        return crowdMembers.Count;
+        // The member's zero-based index, as OnQueueChanged uses it.
+        return crowdMembers.Count - 1;
     }
 
     public Vector3 GetPointFromIndex(int index)

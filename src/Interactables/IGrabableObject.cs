@@ -5,7 +5,7 @@ namespace Interactables
     /// <summary>
     /// Both calls take the acting player so the object can check who holds it.
     /// </summary>
-    public interface IGrabableObject
+    public interface IGrabableObject : IHighlightable
     {
         public void TryToGrabObject(IObjectGrabber grabber);
 

@@ -267,8 +267,8 @@ namespace Interactables
             Vector3 movementVector = playerInput.GetMovementVector();
             Vector3 aimingVector = playerInput.GetAimingVector();
 
-            // Horizontal movement picks the facing; zero or positive x counts as Left.
-            if (movementVector.x >= 0)
+            // Horizontal movement picks the facing; zero x keeps the side the player faces.
+            if (movementVector.x > 0)
             {
                 animationController.SetDirection(XDAnimationController.Direction.Left);
             }

@@ -1,0 +1,8 @@
+namespace Interactables
+{
+    public enum HighlightStatus
+    {
+        HighlightOn,
+        HighlightOff
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The states of the example state machine.
+/// </summary>
+public enum StateType
+{
+    Idle
+}
