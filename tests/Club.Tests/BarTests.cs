@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using Interactables;
+using TMPro;
+using UnityEngine;
+using Xunit;
+using A = MemberAttributes.Attribute;
+using D = Drink.DrinkEnum;
+
+/// <summary>The drink queue and the bar.</summary>
+public class BarTests : ClubTest
+{
+    private MakeDrinkUI ui;
+    private TextMeshProUGUI text;
+    private RectTransform prompt;
+
+    private CrowdMember[] Thirsty(int count)
+    {
+        var guests = new CrowdMember[count];
+        for (int i = 0; i < count; i++)
+        {
+            guests[i] = Guest(20 + i, 5, 10);
+            guests[i].Attributes.AddValueToAttribute(A.NeedForAlcohol, 100);
+        }
+        return guests;
+    }
+
+    private static void AtPlaces(params CrowdMember[] guests)
+    {
+        for (int i = 0; i < guests.Length; i++)
+        {
+            Assert.Equal(20f + i, guests[i].transform.position.x, 3);
+            Assert.Equal(0f, guests[i].transform.position.z, 3);
+        }
+    }
+
+    private void Bar()
+    {
+        Club();
+        var bar = Station<DrinkingBarStation>();
+        ui = New<MakeDrinkUI>();
+        text = ui.gameObject.AddComponent<TextMeshProUGUI>();
+        ui.uiTargetPosition = ui.gameObject.AddComponent<UITargetPosition>();
+        prompt = new GameObject("prompt").AddComponent<RectTransform>();
+        prompt.gameObject.SetActive(false);
+        Set(ui, "drinkText", text);
+        Set(bar, "makeDrinkUI", ui, "drinkingQueue", queue, "interactionUIButton", prompt);
+    }
+
+    [Fact]
+    public void DrinkQueue_PlacesGuestsAlongTheSpline_TheDKeyServesTheHead_OthersMoveUp()
+    {
+        var guests = Thirsty(3);
+        Run(10);
+        AtPlaces(guests);
+        StandIn.PressKey(KeyCode.D);
+        Run(1);
+        Assert.Equal(CrowdState.Drink, State(guests[0]));
+        Assert.Equal(CrowdState.DrinkQueue, State(guests[1]));
+        Run(5);
+        AtPlaces(guests[1], guests[2]);
+    }
+
+    [Fact]
+    public void DrinkPassed_ServesNobody_WhenTheQueueIsEmptyOrItsHeadIsGone()
+    {
+        Club();
+        Assert.Contains("NO one in the quque", Log(queue.DrinkPassed));
+        CrowdMember served = null;
+        queue.OnDrinkDelivered += g => served = g;
+        var head = Thirsty(1)[0];
+        Object.Destroy(head.gameObject);
+        Run(1);
+        queue.DrinkPassed();
+        Assert.Null((object)served);
+    }
+
+    [Fact]
+    public void LeavingTheQueueAnyWay_FreesThePlace_AndGivesTheDrinksReward()
+    {
+        var guests = Thirsty(3);
+        SetAttr(guests[1], A.Happiness, 50);
+        SetAttr(guests[1], A.Tiredness, 30);
+        guests[1].Attributes.AddValueToAttribute(A.Drunkenness, 100);
+        Assert.Equal(CrowdState.Puke, State(guests[1]));
+        Assert.Equal((65, 10), (Attr(guests[1], A.Happiness), Attr(guests[1], A.NeedForAlcohol)));
+        Run(10);
+        AtPlaces(guests[0], guests[2]);
+    }
+
+    [Fact]
+    public void Bar_LockedPlayerMakesTheHeadGuestsDrinkInOrder_TheGuestIsServed_MoneyRises()
+    {
+        Bar();
+        var input = Player().GetComponent<PlayerInput>();
+        var guests = Thirsty(2);
+        queue.GetNextDrink().drinkList = new List<D> { D.A, D.X, D.Y };
+        Run(1);
+        Assert.True(prompt.gameObject.activeSelf);
+        Press("B");
+        Assert.Equal(PlayerInputLockMode.LockedMovement, input.LockMode);
+        Assert.False(prompt.gameObject.activeSelf);
+        Assert.True(ui.gameObject.activeSelf);
+        Assert.Equal("A X Y", text.text);
+        Press("A");
+        Assert.Equal("X Y", text.text);
+        var over = guests[0].transform.position + new Vector3(0, 2.36f, -0.41f);
+        Assert.Equal(Camera.main.WorldToScreenPoint(over), ui.transform.position);
+        Press("Y");
+        Assert.Equal("A X Y", text.text);
+        Press("A");
+        Press("X");
+        Assert.Equal(100, AppManager.money);
+        Press("Y");
+        Assert.Equal(CrowdState.Drink, State(guests[0]));
+        Assert.Equal(110, AppManager.money);
+        Assert.Equal(string.Join(" ", queue.GetNextDrink().drinkList), text.text);
+        Press("B");
+        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
+        Assert.False(ui.gameObject.activeSelf);
+        Assert.True(prompt.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Bar_ServesOnePlayerAtATime_AndHidesTheDrinkWithoutAGuest()
+    {
+        Bar();
+        var first = Player(0, 0, 1).GetComponent<PlayerInput>();
+        var second = Player(0.5f, 0, 2).GetComponent<PlayerInput>();
+        StandIn.SetJoystickNames("pad 1", "pad 2");
+        Run(1);
+        Press("B", 1);
+        Assert.False(ui.gameObject.activeSelf);
+        var guest = Thirsty(1)[0];
+        queue.GetNextDrink().drinkList = new List<D> { D.A, D.A };
+        Press("B", 1);
+        Press("B", 1);
+        Assert.Equal("A A", text.text);
+        Press("B", 2);
+        Press("A", 2);
+        Assert.Equal(PlayerInputLockMode.Unlocked, second.LockMode);
+        Assert.Equal("A A", text.text);
+        Press("A", 1);
+        Press("A", 1);
+        Assert.Equal(CrowdState.Drink, State(guest));
+        Assert.False(ui.gameObject.activeSelf);
+        Assert.Equal(PlayerInputLockMode.LockedMovement, first.LockMode);
+    }
+}

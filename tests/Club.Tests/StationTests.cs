@@ -1,0 +1,98 @@
+using System.Collections.Generic;
+using Interactables;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The DJ console with its track of beats, and the power station.</summary>
+public class StationTests : ClubTest
+{
+    private RawImage vinyl;
+
+    private void Deck(DjBox dj)
+    {
+        vinyl = New<RawImage>();
+        vinyl.gameObject.SetActive(false);
+        Set(Station<DJConsoleStation>(), "vinylImage", vinyl, "djBox", dj);
+    }
+
+    [Fact]
+    public void DjConsole_LockedPlayerRepairsTheBrokenBeatsInTheReaderBound_ByButtonOrKey()
+    {
+        var dj = Dj((BeatType.Green, true), (BeatType.Blue, true), (BeatType.Red, false));
+        Deck(dj);
+        var input = Player().GetComponent<PlayerInput>();
+        var beats = Get<List<Beat>>(dj, "beats");
+        var audio = Get<AudioSource>(dj, "audioSource");
+        Press("B");
+        Assert.Equal(PlayerInputLockMode.LockedMovement, input.LockMode);
+        Assert.True(vinyl.gameObject.activeSelf);
+        Press("A");
+        Assert.True(beats[0].Info.IsActivated);
+        Assert.Same(Get<List<DjBox.BeatSprite>>(dj, "beatSprites")[2].Activated, beats[0].GetComponent<SpriteRenderer>().sprite);
+        Assert.False(dj.IsTrackRepaired());
+        Assert.Null(audio.lastPlayedClip);
+        RunUntil(() => beats[1].transform.position.x < 0.2f);
+        StandIn.PressKey(KeyCode.B);
+        Run(1);
+        Assert.True(dj.IsTrackRepaired());
+        Assert.Same(beats[0].Info.Clip, audio.lastPlayedClip);
+        Press("B");
+        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
+        Assert.False(vinyl.gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(BeatType.Green, "A", true)]
+    [InlineData(BeatType.Blue, "X", true)]
+    [InlineData(BeatType.Green, "X", false)]
+    [InlineData(BeatType.Blue, "Y", false)]
+    public void DjConsole_EachButtonRepairsItsOwnBeatType(BeatType type, string button, bool repairs)
+    {
+        var dj = Dj((type, true));
+        Deck(dj);
+        Player();
+        Press("B");
+        Press(button);
+        Assert.Equal(repairs, dj.IsTrackRepaired());
+    }
+
+    [Fact]
+    public void Beat_TakesOnlyTheLockedPlayersPress_InsideTheReaderBound_AndCountsOnce()
+    {
+        var dj = Dj((BeatType.Green, true), (BeatType.Green, true));
+        Deck(dj);
+        Player();
+        var beats = Get<List<Beat>>(dj, "beats");
+        Run(1);
+        Press("A");
+        Assert.False(beats[0].Info.IsActivated);
+        Press("B");
+        Press("A");
+        Assert.True(beats[0].Info.IsActivated);
+        Assert.False(beats[1].Info.IsActivated);
+        RunUntil(() => beats[1].transform.position.x < -0.5f);
+        Press("A");
+        Assert.False(beats[1].Info.IsActivated);
+        RunUntil(() => System.Math.Abs(beats[0].transform.position.x) < 0.15f);
+        Press("A");
+        Assert.False(dj.IsTrackRepaired());
+        RunUntil(() => System.Math.Abs(beats[1].transform.position.x) < 0.15f);
+        Press("A");
+        Assert.True(dj.IsTrackRepaired());
+    }
+
+    [Fact]
+    public void PowerStation_InteractingTogglesThePower()
+    {
+        var power = new GameObject("power");
+        power.SetActive(false);
+        Set(Station<PowerStation>(), "powerObject", power);
+        var input = Player().GetComponent<PlayerInput>();
+        Press("B");
+        Assert.True(power.activeSelf);
+        Press("B");
+        Assert.False(power.activeSelf);
+        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
+    }
+}
