@@ -92,7 +92,7 @@ public class BarTests : ClubTest
     {
         Bar();
         var input = Player().GetComponent<PlayerInput>();
-        var guests = Thirsty(2);
+        var guests = Thirsty(3);
         queue.GetNextDrink().drinkList = new List<D> { D.A, D.X, D.Y };
         Run(1);
         Assert.True(prompt.gameObject.activeSelf);
@@ -118,6 +118,8 @@ public class BarTests : ClubTest
         Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
         Assert.False(ui.gameObject.activeSelf);
         Assert.True(prompt.gameObject.activeSelf);
+        guests[2].Attributes.AddValueToAttribute(A.Drunkenness, 100);
+        Assert.False(ui.gameObject.activeSelf);
     }
 
     [Fact]

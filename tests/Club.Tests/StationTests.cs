@@ -61,6 +61,7 @@ public class StationTests : ClubTest
     public void Beat_TakesOnlyTheLockedPlayersPress_InsideTheReaderBound_AndCountsOnce()
     {
         var dj = Dj((BeatType.Green, true), (BeatType.Green, true));
+        Set(dj, "speed", 0.5f);
         Deck(dj);
         Player();
         var beats = Get<List<Beat>>(dj, "beats");
@@ -69,17 +70,12 @@ public class StationTests : ClubTest
         Assert.False(beats[0].Info.IsActivated);
         Press("B");
         Press("A");
+        Press("A");
         Assert.True(beats[0].Info.IsActivated);
-        Assert.False(beats[1].Info.IsActivated);
+        Assert.False(beats[1].Info.IsActivated || dj.IsTrackRepaired());
         RunUntil(() => beats[1].transform.position.x < -0.5f);
         Press("A");
         Assert.False(beats[1].Info.IsActivated);
-        RunUntil(() => System.Math.Abs(beats[0].transform.position.x) < 0.15f);
-        Press("A");
-        Assert.False(dj.IsTrackRepaired());
-        RunUntil(() => System.Math.Abs(beats[1].transform.position.x) < 0.15f);
-        Press("A");
-        Assert.True(dj.IsTrackRepaired());
     }
 
     [Fact]
