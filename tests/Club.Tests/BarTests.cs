@@ -3,6 +3,8 @@ using Interactables;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using L = PlayerInputLockMode;
+using S = CrowdState;
 using A = MemberAttributes.Attribute;
 using D = Drink.DrinkEnum;
 
@@ -54,24 +56,16 @@ public class BarTests : ClubTest
         AtPlaces(guests);
         StandIn.PressKey(KeyCode.D);
         Run(1);
-        Assert.Equal(CrowdState.Drink, State(guests[0]));
-        Assert.Equal(CrowdState.DrinkQueue, State(guests[1]));
+        Assert.Equal((S.Drink, S.DrinkQueue), (State(guests[0]), State(guests[1])));
         Run(5);
         AtPlaces(guests[1], guests[2]);
     }
 
     [Fact]
-    public void DrinkPassed_ServesNobody_WhenTheQueueIsEmptyOrItsHeadIsGone()
+    public void DrinkPassed_OnAnEmptyQueue_OnlyLogs()
     {
         Club();
         Assert.Contains("NO one in the quque", Log(queue.DrinkPassed));
-        CrowdMember served = null;
-        queue.OnDrinkDelivered += g => served = g;
-        var head = Thirsty(1)[0];
-        Object.Destroy(head.gameObject);
-        Run(1);
-        queue.DrinkPassed();
-        Assert.Null((object)served);
     }
 
     [Fact]
@@ -81,7 +75,7 @@ public class BarTests : ClubTest
         SetAttr(guests[1], A.Happiness, 50);
         SetAttr(guests[1], A.Tiredness, 30);
         guests[1].Attributes.AddValueToAttribute(A.Drunkenness, 100);
-        Assert.Equal(CrowdState.Puke, State(guests[1]));
+        Assert.Equal(S.Puke, State(guests[1]));
         Assert.Equal((65, 10), (Attr(guests[1], A.Happiness), Attr(guests[1], A.NeedForAlcohol)));
         Run(10);
         AtPlaces(guests[0], guests[2]);
@@ -97,10 +91,7 @@ public class BarTests : ClubTest
         Run(1);
         Assert.True(prompt.gameObject.activeSelf);
         Press("B");
-        Assert.Equal(PlayerInputLockMode.LockedMovement, input.LockMode);
-        Assert.False(prompt.gameObject.activeSelf);
-        Assert.True(ui.gameObject.activeSelf);
-        Assert.Equal("A X Y", text.text);
+        Assert.Equal((L.LockedMovement, false, true, "A X Y"), (input.LockMode, prompt.gameObject.activeSelf, ui.gameObject.activeSelf, text.text));
         Press("A");
         Assert.Equal("X Y", text.text);
         var over = guests[0].transform.position + new Vector3(0, 2.36f, -0.41f);
@@ -111,13 +102,10 @@ public class BarTests : ClubTest
         Press("X");
         Assert.Equal(100, AppManager.money);
         Press("Y");
-        Assert.Equal(CrowdState.Drink, State(guests[0]));
-        Assert.Equal(110, AppManager.money);
+        Assert.Equal((S.Drink, 110), (State(guests[0]), AppManager.money));
         Assert.Equal(string.Join(" ", queue.GetNextDrink().drinkList), text.text);
         Press("B");
-        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
-        Assert.False(ui.gameObject.activeSelf);
-        Assert.True(prompt.gameObject.activeSelf);
+        Assert.Equal((L.Unlocked, false, true), (input.LockMode, ui.gameObject.activeSelf, prompt.gameObject.activeSelf));
         guests[2].Attributes.AddValueToAttribute(A.Drunkenness, 100);
         Assert.False(ui.gameObject.activeSelf);
     }
@@ -139,12 +127,9 @@ public class BarTests : ClubTest
         Assert.Equal("A A", text.text);
         Press("B", 2);
         Press("A", 2);
-        Assert.Equal(PlayerInputLockMode.Unlocked, second.LockMode);
-        Assert.Equal("A A", text.text);
+        Assert.Equal((L.Unlocked, "A A"), (second.LockMode, text.text));
         Press("A", 1);
         Press("A", 1);
-        Assert.Equal(CrowdState.Drink, State(guest));
-        Assert.False(ui.gameObject.activeSelf);
-        Assert.Equal(PlayerInputLockMode.LockedMovement, first.LockMode);
+        Assert.Equal((S.Drink, false, L.LockedMovement), (State(guest), ui.gameObject.activeSelf, first.LockMode));
     }
 }

@@ -35,15 +35,8 @@ public abstract class ClubTest
         new GameObject("camera").AddComponent<Camera>();
     }
 
-    private static FieldInfo Field(System.Type type, string name)
-    {
-        for (var t = type; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return f;
-        }
-        throw new System.MissingFieldException(type.Name + "." + name);
-    }
+    private static FieldInfo Field(System.Type type, string name) =>
+        type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? Field(type.BaseType, name);
 
     /// <summary>Sets fields as the inspector does: Set(target, "name", value, "other", value2).</summary>
     protected static void Set(object target, params object[] pairs)
@@ -73,21 +66,23 @@ public abstract class ClubTest
 
     protected static string Log(System.Action act)
     {
-        var was = System.Console.Out;
-        var log = new StringWriter();
+        var (was, log) = (System.Console.Out, new StringWriter());
         System.Console.SetOut(log);
         try { act(); }
         finally { System.Console.SetOut(was); }
         return log.ToString();
     }
 
-    protected static T New<T>(float x = 0, float z = 0, Transform parent = null) where T : Component
+    protected static Transform Spot(float x = 0, float z = 0, Transform parent = null)
     {
-        var go = new GameObject(typeof(T).Name);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = new Vector3(x, 0, z);
-        return go.AddComponent<T>();
+        var spot = new GameObject().transform;
+        spot.SetParent(parent, false);
+        spot.localPosition = new Vector3(x, 0, z);
+        return spot;
     }
+
+    protected static T New<T>(float x = 0, float z = 0, Transform parent = null) where T : Component =>
+        Spot(x, z, parent).gameObject.AddComponent<T>();
 
     /// <summary>An interactable area: the station and its trigger.</summary>
     protected static T Station<T>(float x = 0, float z = 0) where T : Component
@@ -104,11 +99,7 @@ public abstract class ClubTest
     protected void Club()
     {
         refs = New<SceneReferences>();
-        BoxCollider Area(float x, float z) => New<BoxCollider>(x, z);
-        refs.danceFloorCollider = Area(0, 5);
-        refs.bar = Area(10, 0);
-        refs.chill = Area(-10, 0);
-        refs.outOfClub = Area(0, -10);
+        (refs.danceFloorCollider, refs.bar, refs.chill, refs.outOfClub) = (New<BoxCollider>(0, 5), New<BoxCollider>(10), New<BoxCollider>(-10), New<BoxCollider>(0, -10));
         queue = New<DrinkQueue>();
         var spline = New<BezierSpline>(20);
         spline.points.AddRange(new[] { Vector3.zero, new Vector3(40, 0, 0) });
@@ -122,19 +113,15 @@ public abstract class ClubTest
         var member = root.AddComponent<CrowdMember>();
         var anim = New<CrowdAnimationController>(parent: root.transform);
         Set(anim, "animator", anim.gameObject.AddComponent<Animator>());
-        var puking = root.AddComponent<ParticleSystem>();
-        puking.playOnAwake = false;
         var vomit = StandIn.Prefab("vomit");
         vomit.AddComponent<RemoveablePuke>();
         vomit.AddComponent<BoxCollider>();
-        Set(member, "puking", puking, "animationController", anim, "vomitPrefab", vomit);
+        Set(member, "puking", root.AddComponent<ParticleSystem>(), "animationController", anim, "vomitPrefab", vomit);
+        member.GetComponent<ParticleSystem>().playOnAwake = false;
         var billboard = New<BIllboard>(parent: root.transform);
-        var mark = new GameObject("mark");
-        mark.transform.SetParent(billboard.transform);
-        Set(billboard, "mark", mark);
-        Set(root.AddComponent<ClubGuest>(), "guestTransform", root.transform, "guestAgent", member,
-            "guestRB", root.AddComponent<Rigidbody>(), "guestCollider", root.AddComponent<BoxCollider>(),
-            "guestBillboard", billboard, "sleepingTime", 1f);
+        Set(billboard, "mark", Spot(parent: billboard.transform).gameObject);
+        Set(root.AddComponent<ClubGuest>(), "guestTransform", root.transform, "guestAgent", member, "guestRB", root.AddComponent<Rigidbody>(),
+            "guestCollider", root.AddComponent<BoxCollider>(), "guestBillboard", billboard, "sleepingTime", 1f);
         return member;
     }
 
@@ -172,24 +159,20 @@ public abstract class ClubTest
         Set(anim, "animator", go.AddComponent<Animator>());
         Get<List<SpriteRenderer>>(anim, "flips").Add(go.AddComponent<SpriteRenderer>());
         var trigger = go.AddComponent<SphereCollider>();
-        trigger.isTrigger = true;
         var mop = New<PlayerMopper>(parent: go.transform);
-        mop.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        trigger.isTrigger = mop.gameObject.AddComponent<SphereCollider>().isTrigger = true;
         Set(mop, "moppingRadius", 1f, "moppingTime", 0.5f, "minPukeRemovalTime", 0.5f, "maxPukeRemovalTime", 1.5f);
-        var hands = new GameObject("hands").transform;
-        hands.SetParent(go.transform, false);
-        hands.localPosition = new Vector3(0, 0, 0.5f);
         var player = go.AddComponent<PlayerInteractor>();
         Set(player, "animationController", anim, "playerInput", input, "playerMopper", mop, "playerTransform", go.transform,
-            "guestHolderTransform", hands, "interactablesTrigger", trigger, "maxDistanceFromPlayer", 2f,
+            "guestHolderTransform", Spot(0, 0.5f, go.transform), "interactablesTrigger", trigger, "maxDistanceFromPlayer", 2f,
             "maxAngleFromPlayerRotation", 60f, "grabableThrowingForce", 1f, "lokietaWaitTime", 0.5f);
         Set(go.AddComponent<PlayerAreaInteractor>(), "interactor", player);
         return player;
     }
 
     /// <summary>
-    /// A DJ box whose track starts at x = 0 and scrolls left one unit a second past the reader
-    /// bound (beats within 0.4 of x = 0) and the reader (x = -0.6). Keys: Red R, Blue B, Green G.
+    /// A DJ box whose track starts at x = 0 and scrolls left a unit a second past the reader bound
+    /// (beats within 0.4 of x = 0) and the reader (x = -0.6). Keys: Red R, Blue B, Green G.
     /// </summary>
     protected static DjBox Dj(params (BeatType type, bool shouldBeCompleted)[] track)
     {
@@ -197,20 +180,16 @@ public abstract class ClubTest
         var beat = StandIn.Prefab("beat");
         beat.SetActive(false);
         beat.AddComponent<SpriteRenderer>();
-        var size = beat.AddComponent<BoxCollider2D>();
-        size.isTrigger = true;
-        size.size = new Vector2(0.2f, 0.2f);
-        Set(dj, "beatPrefab", beat.AddComponent<Beat>(), "trackHolder", new GameObject("track").transform,
-            "audioSource", dj.gameObject.AddComponent<AudioSource>());
-        GameObject Reader(float x, float width)
+        Set(dj, "beatPrefab", beat.AddComponent<Beat>(), "trackHolder", Spot(), "audioSource", dj.gameObject.AddComponent<AudioSource>());
+        GameObject Trigger2D(GameObject at, float x, float width, float height)
         {
-            var reader = New<BoxCollider2D>(x);
-            reader.isTrigger = true;
-            reader.size = new Vector2(width, 1);
-            return reader.gameObject;
+            var box = at.AddComponent<BoxCollider2D>();
+            (box.isTrigger, box.size, at.transform.position) = (true, new Vector2(width, height), new Vector3(x, 0, 0));
+            return at;
         }
-        dj.Reader = Reader(-0.6f, 0.2f);
-        dj.ReaderBound = Reader(0, 0.6f);
+        Trigger2D(beat, 0, 0.2f, 0.2f);
+        dj.Reader = Trigger2D(new GameObject(), -0.6f, 0.2f, 1);
+        dj.ReaderBound = Trigger2D(new GameObject(), 0, 0.6f, 1);
         foreach (var type in new[] { BeatType.Red, BeatType.Blue, BeatType.Green })
         {
             Get<List<DjBox.BeatSprite>>(dj, "beatSprites").Add(new DjBox.BeatSprite { Type = type, Normal = new Sprite(), Activated = new Sprite() });

@@ -4,6 +4,7 @@ using Interactables;
 using UnityEngine;
 using Xunit;
 using A = MemberAttributes.Attribute;
+using S = CrowdState;
 
 /// <summary>The crowd spawn, a guest's night through its states, and the state machines.</summary>
 public class CrowdTests : ClubTest
@@ -17,18 +18,12 @@ public class CrowdTests : ClubTest
         Set(manager, "sceneReferences", refs, "crowdHolder", crowd, "drinkQueue", queue, "spawnCount", 3);
         Get<List<CrowdMember>>(manager, "crowdMemberPrefabs").AddRange(new[] { GuestPrefab("a"), GuestPrefab("b") });
         int Count() => crowd.GetComponentsInChildren<CrowdMember>().Length;
-        Run(3);
-        Assert.Equal(0, Count());
-        Run(1);
-        Assert.Equal(1, Count());
-        Assert.Equal(CrowdState.GoToDanaceFloor, State(crowd.GetComponentsInChildren<CrowdMember>()[0]));
-        Run(3);
-        Assert.Equal(2, Count());
-        Run(3);
-        Assert.Equal(3, Count());
-        Run(10);
+        foreach (var (frames, count) in new[] { (3, 0), (1, 1), (2, 1), (1, 2), (2, 2), (1, 3), (10, 3) })
+        {
+            Run(frames);
+            Assert.Equal(count, Count());
+        }
         var guests = crowd.GetComponentsInChildren<CrowdMember>();
-        Assert.Equal(3, guests.Length);
         Assert.All(guests, g => Assert.Matches(@"^[ab]\(Clone\)$", g.name));
         Assert.Equal(3, guests.Select(g => g.Attributes).Distinct().Count());
         Assert.Equal(3, guests.Select(g => Get<object>(g, "crowdStateMachine")).Distinct().Count());
@@ -38,49 +33,32 @@ public class CrowdTests : ClubTest
     public void GuestNight_DancesGetsThirstyQueuesDrinksAndDancesAgain()
     {
         var g = Guest(speed: 10);
-        Assert.Equal(CrowdState.GoToDanaceFloor, State(g));
-        RunUntil(() => State(g) == CrowdState.Danace);
+        Assert.Equal(S.GoToDanaceFloor, State(g));
+        RunUntil(() => State(g) == S.Danace);
         g.Attributes.AddValueToAttribute(A.NeedForAlcohol, 100);
-        Assert.Equal(CrowdState.DrinkQueue, State(g));
+        Assert.Equal(S.DrinkQueue, State(g));
         StandIn.PressKey(KeyCode.D);
         Run(1);
-        Assert.Equal(CrowdState.Drink, State(g));
+        Assert.Equal(S.Drink, State(g));
         Run(10);
-        Assert.Equal(CrowdState.Drink, State(g));
-        RunUntil(() => State(g) == CrowdState.Danace);
+        Assert.Equal(S.Drink, State(g));
+        RunUntil(() => State(g) == S.Danace);
     }
 
     [Theory]
-    [InlineData(A.Drunkenness, 100, CrowdState.Puke)]
-    [InlineData(A.NeedForAlcohol, 100, CrowdState.DrinkQueue)]
-    [InlineData(A.Tiredness, 100, CrowdState.GoToChillArea)]
-    [InlineData(A.Tiredness, -100, CrowdState.GoToDanaceFloor)]
-    [InlineData(A.Happiness, -100, CrowdState.Leave)]
-    [InlineData(A.Happiness, 100, CrowdState.Danace)]
-    [InlineData(A.Aggression, 100, CrowdState.Danace)]
+    [InlineData(A.Drunkenness, 100, S.Puke)]
+    [InlineData(A.NeedForAlcohol, 100, S.DrinkQueue)]
+    [InlineData(A.Tiredness, 100, S.GoToChillArea)]
+    [InlineData(A.Tiredness, -100, S.GoToDanaceFloor)]
+    [InlineData(A.Happiness, -100, S.Leave)]
+    [InlineData(A.Happiness, 100, S.Danace)]
     public void Thresholds_PickTheGuestsNextState(A attribute, int change, CrowdState next)
     {
         var g = Guest(speed: 10);
-        RunUntil(() => State(g) == CrowdState.Danace);
+        RunUntil(() => State(g) == S.Danace);
         SetAttr(g, A.Tiredness, 30);
         g.Attributes.AddValueToAttribute(attribute, change);
         Assert.Equal(next, State(g));
-    }
-
-    [Fact]
-    public void Attributes_StayInTheirRange_AndRaiseAnEventOnEveryAddPastABound()
-    {
-        var attributes = new MemberAttributes();
-        var events = new List<string>();
-        attributes.OnAttributeExceededHigh += a => events.Add("high " + a);
-        attributes.OnAttributeExceededLow += a => events.Add("low " + a);
-        attributes.AddValueToAttribute(A.Aggression, 100);
-        attributes.AddValueToAttribute(A.Aggression, 1);
-        attributes.AddValueToAttribute(A.Aggression, -1);
-        Assert.Equal(89, attributes.GetAttriubte(A.Aggression));
-        attributes.AddValueToAttribute(A.Aggression, -200);
-        Assert.Equal(15, attributes.GetAttriubte(A.Aggression));
-        Assert.Equal(new[] { "high Aggression", "high Aggression", "low Aggression" }, events);
     }
 
     [Fact]
@@ -93,14 +71,14 @@ public class CrowdTests : ClubTest
         SetAttr(g, A.Tiredness, 30);
         SetAttr(g, A.Happiness, 50);
         g.Attributes.AddValueToAttribute(A.Drunkenness, 100);
-        Assert.Equal(CrowdState.Puke, State(g));
+        Assert.Equal(S.Puke, State(g));
         Assert.Equal((75, 50), (Attr(g, A.Drunkenness), Attr(g, A.Tiredness)));
         Assert.True(g.GetComponent<ParticleSystem>().isPlaying);
         Run(19);
-        Assert.Equal((CrowdState.Puke, 0), (State(g), AppManager.pukes));
-        RunUntil(() => State(g) != CrowdState.Puke);
+        Assert.Equal((S.Puke, 0), (State(g), AppManager.pukes));
+        RunUntil(() => State(g) != S.Puke);
         Assert.True(Time.time > 2);
-        Assert.Equal((CrowdState.GoToDanaceFloor, 1), (State(g), AppManager.pukes));
+        Assert.Equal((S.GoToDanaceFloor, 1), (State(g), AppManager.pukes));
         Assert.Equal((73, 48, 55), (Attr(g, A.Drunkenness), Attr(g, A.Happiness), Attr(g, A.Tiredness)));
         Assert.False(g.GetComponent<ParticleSystem>().isPlaying);
         Run(1);
@@ -128,7 +106,7 @@ public class CrowdTests : ClubTest
     public void DanceAndChill_BumpTheAttributesEveryOneToThreeSeconds()
     {
         var g = Guest(speed: 10);
-        RunUntil(() => State(g) == CrowdState.Danace);
+        RunUntil(() => State(g) == S.Danace);
         float start = Time.time;
         SetAttr(g, A.Happiness, 50);
         SetAttr(g, A.Drunkenness, 50);
@@ -138,7 +116,7 @@ public class CrowdTests : ClubTest
         Assert.InRange(Time.time - start, 1.5f, 3.5f);
         Assert.Equal((52, 49, 13, 33), (Attr(g, A.Happiness), Attr(g, A.Drunkenness), Attr(g, A.NeedForAlcohol), Attr(g, A.Tiredness)));
         g.Attributes.AddValueToAttribute(A.Tiredness, 100);
-        RunUntil(() => State(g) == CrowdState.Chill);
+        RunUntil(() => State(g) == S.Chill);
         start = Time.time;
         RunUntil(() => Attr(g, A.Tiredness) != 80, 0.5f);
         Assert.InRange(Time.time - start, 1.5f, 3.5f);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using XboxWindowsInput;
 using Xunit;
@@ -45,16 +46,12 @@ public class InputTests : ClubTest
     public void PadPresets_NameTheirInputManagerAxesAndButtons(XboxPad pad, string p)
     {
         var set = new XboxPadInputSet(pad);
-        bool keys = pad == XboxPad.Custom;
-        string Key(string name, string button) => keys ? "Keyboard_" + name : p + button;
-        Assert.Equal(
-            new[] { Key("Horizontal", "LeftStickX"), Key("Vertical", "LeftStickY"), p + "LeftStickButton", p + "RightStickX", p + "RightStickY",
-                p + "RightStickButton", p + "LeftTrigger", p + "RightTrigger", p + "LeftBumper", p + "RightBumper",
-                Key("AAction", "AButton"), Key("BAction", "BButton"), Key("XAction", "XButton"), Key("YAction", "YButton"),
-                p + "StartButton", p + "BackButton", p + "DPadXAxis", p + "DPadYAxis" },
-            new[] { set.LSXAxis, set.LSYAxis, set.LSButton, set.RSXAxis, set.RSYAxis, set.RSButton, set.LeftTriggerAxis,
-                set.RightTriggerAxis, set.LeftBumperButton, set.RightBumperButton, set.ButtonA, set.ButtonB, set.ButtonX,
-                set.ButtonY, set.ButtonStart, set.ButtonBack, set.DPadXAxis, set.DPadYAxis });
+        var names = ("LeftStickX LeftStickY LeftStickButton RightStickX RightStickY RightStickButton LeftTrigger RightTrigger " +
+            "LeftBumper RightBumper AButton BButton XButton YButton StartButton BackButton DPadXAxis DPadYAxis").Split(' ').Select(n => p + n).ToArray();
+        if (pad == XboxPad.Custom)
+            (names[0], names[1], names[10], names[11], names[12], names[13]) =
+                ("Keyboard_Horizontal", "Keyboard_Vertical", "Keyboard_AAction", "Keyboard_BAction", "Keyboard_XAction", "Keyboard_YAction");
+        Assert.Equal(names, typeof(XboxPadInputSet).GetProperties().Select(property => (string)property.GetValue(set)));
         XboxInput.SetupInputPresets();
         StandIn.PressButton(set.ButtonA);
         Run(1);

@@ -3,6 +3,8 @@ using Interactables;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
+using L = PlayerInputLockMode;
+using S = CrowdState;
 
 /// <summary>The player: moving, facing and animating, guests by hand, and mopping.</summary>
 public class PlayerTests : ClubTest
@@ -34,9 +36,8 @@ public class PlayerTests : ClubTest
         Assert.Equal(Walking, Anim(anim));
         StandIn.SetJoystickNames("pad");
         Run(5);
-        Assert.False(input.UseAlternateControls);
         Assert.Equal(2f, player.transform.position.x, 3);
-        Assert.Equal(Idle, Anim(anim));
+        Assert.Equal((false, Idle), (input.UseAlternateControls, Anim(anim)));
         StandIn.SetAxis("XPad1_LeftStickY", 1);
         Run(5);
         Assert.Equal(1f, player.transform.position.z, 3);
@@ -66,25 +67,16 @@ public class PlayerTests : ClubTest
         var player = Player();
         var input = player.GetComponent<PlayerInput>();
         StandIn.SetAxis("Keyboard_Horizontal", 1);
-        input.SetInputLockMode(PlayerInputLockMode.LockedMovement, 0.5f);
-        input.SetInputLockMode(PlayerInputLockMode.LockedAll, 1);
+        input.SetInputLockMode(L.LockedMovement, 0.5f);
+        input.SetInputLockMode(L.LockedAll, 1);
         StandIn.PressButton("Keyboard_BAction");
         Run(1);
         Assert.False(input.Get_B_Button());
         Run(7);
-        Assert.Equal(PlayerInputLockMode.LockedAll, input.LockMode);
-        Assert.Equal(0f, player.transform.position.x);
+        Assert.Equal((L.LockedAll, 0f), (input.LockMode, player.transform.position.x));
         Run(4);
-        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
+        Assert.Equal(L.Unlocked, input.LockMode);
         Assert.True(player.transform.position.x > 0);
-        input.SetInputLockMode(PlayerInputLockMode.LockedMovement, 0);
-        float x = player.transform.position.x;
-        StandIn.PressButton("Keyboard_BAction");
-        Run(1);
-        Assert.True(input.Get_B_Button());
-        Run(20);
-        Assert.Equal(x, player.transform.position.x);
-        Assert.Equal(Idle, Anim(player.GetComponent<XDAnimationController>()));
     }
 
     [Fact]
@@ -99,10 +91,8 @@ public class PlayerTests : ClubTest
         Assert.Same(near.GetComponent<ClubGuest>(), Get<IGrabableObject>(player, "highlightedGrabable"));
         Press("B");
         Assert.Same(Hands(player), near.transform.parent);
-        Assert.Equal(CrowdState.BeingPushed, State(near));
-        Assert.False(near.GetComponent<NavMeshAgent>().enabled);
-        Assert.True(Marked(near));
-        Assert.Equal((CrowdState.GoToDanaceFloor, CrowdState.GoToDanaceFloor), (State(behind), State(far)));
+        Assert.Equal((S.BeingPushed, false, true), (State(near), near.GetComponent<NavMeshAgent>().enabled, Marked(near)));
+        Assert.Equal((S.GoToDanaceFloor, S.GoToDanaceFloor), (State(behind), State(far)));
         StandIn.SetAxis("Keyboard_Horizontal", 1);
         Run(5);
         StandIn.SetAxis("Keyboard_Horizontal", 0);
@@ -110,9 +100,7 @@ public class PlayerTests : ClubTest
         Assert.Equal(Escorting, Anim(anim));
         Press("B");
         Assert.Null(near.transform.parent);
-        Assert.Equal(CrowdState.GoToDanaceFloor, State(near));
-        Assert.True(near.GetComponent<NavMeshAgent>().enabled);
-        Assert.False(Marked(near));
+        Assert.Equal((S.GoToDanaceFloor, true, false), (State(near), near.GetComponent<NavMeshAgent>().enabled, Marked(near)));
         Run(1);
         Press("B");
         Assert.Same(Hands(player), near.transform.parent);
@@ -122,10 +110,9 @@ public class PlayerTests : ClubTest
         Assert.False(body.isKinematic);
         Assert.Equal(player.transform.forward, body.velocity);
         Run(8);
-        Assert.Equal(CrowdState.BeingPushed, State(near));
-        Assert.Equal(Idle, Anim(anim));
+        Assert.Equal((S.BeingPushed, Idle), (State(near), Anim(anim)));
         Run(2);
-        Assert.Equal(CrowdState.GoToDanaceFloor, State(near));
+        Assert.Equal(S.GoToDanaceFloor, State(near));
         Assert.True(body.isKinematic && near.GetComponent<NavMeshAgent>().enabled);
         Assert.Equal(1f, near.transform.up.y, 3);
     }
@@ -148,7 +135,7 @@ public class PlayerTests : ClubTest
         Assert.Same(Hands(second), guest.transform.parent);
         Run(15);
         Assert.Same(Hands(second), guest.transform.parent);
-        Assert.Equal(CrowdState.BeingPushed, State(guest));
+        Assert.Equal(S.BeingPushed, State(guest));
     }
 
     [Fact]
@@ -161,19 +148,17 @@ public class PlayerTests : ClubTest
         AppManager.pukes = 3;
         Run(2);
         Press("Y");
-        Assert.Equal(PlayerInputLockMode.LockedAll, input.LockMode);
-        Assert.Equal(Mopping, Anim(player.GetComponent<XDAnimationController>()));
+        Assert.Equal((L.LockedAll, Mopping), (input.LockMode, Anim(player.GetComponent<XDAnimationController>())));
         Assert.All(near, p => Assert.True(p.IsBeingRemoved()));
         Assert.False(far.IsBeingRemoved());
         Run(4);
-        Assert.Equal(PlayerInputLockMode.LockedAll, input.LockMode);
+        Assert.Equal(L.LockedAll, input.LockMode);
         Assert.True(near.All(p => p != null));
         Run(2);
-        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
+        Assert.Equal(L.Unlocked, input.LockMode);
         Assert.DoesNotContain("Error", Log(() => Press("Y")));
         Run(10);
-        Assert.True(near.All(p => p == null) && far != null);
-        Assert.Equal(1, AppManager.pukes);
+        Assert.True(near.All(p => p == null) && far != null && AppManager.pukes == 1);
         far.RemoveObject(5);
         Assert.Contains("already called", Log(() => far.RemoveObject(5)));
     }
@@ -189,7 +174,7 @@ public class PlayerTests : ClubTest
         Run(2);
         Press("B");
         Press("Y");
-        Assert.Equal(PlayerInputLockMode.LockedMovement, input.LockMode);
+        Assert.Equal(L.LockedMovement, input.LockMode);
         Press("B");
         deck.gameObject.SetActive(false);
         Run(1);

@@ -3,6 +3,7 @@ using Interactables;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using L = PlayerInputLockMode;
 
 /// <summary>The DJ console with its track of beats, and the power station.</summary>
 public class StationTests : ClubTest
@@ -25,8 +26,7 @@ public class StationTests : ClubTest
         var beats = Get<List<Beat>>(dj, "beats");
         var audio = Get<AudioSource>(dj, "audioSource");
         Press("B");
-        Assert.Equal(PlayerInputLockMode.LockedMovement, input.LockMode);
-        Assert.True(vinyl.gameObject.activeSelf);
+        Assert.Equal((L.LockedMovement, true), (input.LockMode, vinyl.gameObject.activeSelf));
         Press("A");
         Assert.True(beats[0].Info.IsActivated);
         Assert.Same(Get<List<DjBox.BeatSprite>>(dj, "beatSprites")[2].Activated, beats[0].GetComponent<SpriteRenderer>().sprite);
@@ -38,8 +38,7 @@ public class StationTests : ClubTest
         Assert.True(dj.IsTrackRepaired());
         Assert.Same(beats[0].Info.Clip, audio.lastPlayedClip);
         Press("B");
-        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
-        Assert.False(vinyl.gameObject.activeSelf);
+        Assert.Equal((L.Unlocked, false), (input.LockMode, vinyl.gameObject.activeSelf));
     }
 
     [Theory]
@@ -89,6 +88,6 @@ public class StationTests : ClubTest
         Assert.True(power.activeSelf);
         Press("B");
         Assert.False(power.activeSelf);
-        Assert.Equal(PlayerInputLockMode.Unlocked, input.LockMode);
+        Assert.Equal(L.Unlocked, input.LockMode);
     }
 }
