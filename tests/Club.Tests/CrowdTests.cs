@@ -40,8 +40,10 @@ public class CrowdTests : ClubTest
         StandIn.PressKey(KeyCode.D);
         Run(1);
         Assert.Equal(S.Drink, State(g));
-        Run(10);
+        Run(9);
         Assert.Equal(S.Drink, State(g));
+        Run(2);
+        Assert.Equal(S.GoToDanaceFloor, State(g));
         RunUntil(() => State(g) == S.Danace);
     }
 

@@ -109,6 +109,7 @@ public class PlayerTests : ClubTest
         var body = near.GetComponent<Rigidbody>();
         Assert.False(body.isKinematic);
         Assert.Equal(player.transform.forward, body.velocity);
+        near.transform.up = new Vector3(1, 0, 0);
         Run(8);
         Assert.Equal((S.BeingPushed, Idle), (State(near), Anim(anim)));
         Run(2);

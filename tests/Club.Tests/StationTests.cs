@@ -27,6 +27,7 @@ public class StationTests : ClubTest
         var audio = Get<AudioSource>(dj, "audioSource");
         Press("B");
         Assert.Equal((L.LockedMovement, true), (input.LockMode, vinyl.gameObject.activeSelf));
+        StandIn.SetAxis("Keyboard_Horizontal", 1);
         Press("A");
         Assert.True(beats[0].Info.IsActivated);
         Assert.Same(Get<List<DjBox.BeatSprite>>(dj, "beatSprites")[2].Activated, beats[0].GetComponent<SpriteRenderer>().sprite);
@@ -37,6 +38,10 @@ public class StationTests : ClubTest
         Run(1);
         Assert.True(dj.IsTrackRepaired());
         Assert.Same(beats[0].Info.Clip, audio.lastPlayedClip);
+        RunUntil(() => beats[2].transform.position.x < -0.85f);
+        Assert.Same(beats[1].Info.Clip, audio.lastPlayedClip);
+        Assert.Equal(0f, input.transform.position.x);
+        StandIn.SetAxis("Keyboard_Horizontal", 0);
         Press("B");
         Assert.Equal((L.Unlocked, false), (input.LockMode, vinyl.gameObject.activeSelf));
     }
