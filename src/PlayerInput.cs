@@ -102,44 +102,20 @@ public class PlayerInput : MonoBehaviour
         return new Vector3(stick.x, 0, stick.y);
     }
 
-    public bool Get_A_Button()
+    public bool Get_A_Button() => IsPressed(XboxInput.GetAButtonDown);
+
+    public bool Get_B_Button() => IsPressed(XboxInput.GetBButtonDown);
+
+    public bool Get_X_Button() => IsPressed(XboxInput.GetXButtonDown);
+
+    public bool Get_Y_Button() => IsPressed(XboxInput.GetYButtonDown);
+
+    /// <summary>
+    /// No button counts while all input is locked.
+    /// </summary>
+    private bool IsPressed(System.Func<int, bool> buttonDown)
     {
-        if (LockMode == PlayerInputLockMode.LockedAll)
-        {
-            return false;
-        }
-
-        return XboxInput.GetAButtonDown(currentPad);
-    }
-
-    public bool Get_B_Button()
-    {
-        if (LockMode == PlayerInputLockMode.LockedAll)
-        {
-            return false;
-        }
-
-        return XboxInput.GetBButtonDown(currentPad);
-    }
-
-    public bool Get_X_Button()
-    {
-        if (LockMode == PlayerInputLockMode.LockedAll)
-        {
-            return false;
-        }
-
-        return XboxInput.GetXButtonDown(currentPad);
-    }
-
-    public bool Get_Y_Button()
-    {
-        if (LockMode == PlayerInputLockMode.LockedAll)
-        {
-            return false;
-        }
-
-        return XboxInput.GetYButtonDown(currentPad);
+        return LockMode != PlayerInputLockMode.LockedAll && buttonDown(currentPad);
     }
 
     /// <summary>
