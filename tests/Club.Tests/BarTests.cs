@@ -122,6 +122,7 @@ public class BarTests : ClubTest
         Assert.False(ui.gameObject.activeSelf);
         var guest = Thirsty(1)[0];
         queue.GetNextDrink().drinkList = new List<D> { D.A, D.A };
+        // Joining the queue raises no OnQueueChanged, so the bartender steps out and back to see it.
         Press("B", 1);
         Press("B", 1);
         Assert.Equal("A A", text.text);
