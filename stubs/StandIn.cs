@@ -289,8 +289,7 @@ namespace UnityEngine
         {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            var root = CloneTree(source, map);
-            root.isAsset = true; // keeps the copy silent until its fields are in
+            var root = CloneTree(source, map); // silent, as a prefab, until its fields are in
             foreach (var pair in map.Where(p => p.Key is Component))
                 CopyFields(pair.Key, pair.Value, map);
             root.name = source.name + "(Clone)";
@@ -310,13 +309,7 @@ namespace UnityEngine
             var go = new GameObject(source.name) { activeSelf = source.activeSelf, isAsset = true };
             map[source] = go;
             foreach (var c in source.components)
-            {
-                var copy = c is Transform && c.GetType() == typeof(Transform) ? go.transform : (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.gameObject = go;
-                if (copy is Transform t && t != go.transform) ReplaceTransform(go, t);
-                else if (!(copy is Transform)) go.components.Add(copy);
-                map[c] = copy;
-            }
+                map[c] = c.GetType() == typeof(Transform) ? go.transform : AddComponent(go, c.GetType());
             foreach (var child in source.transform.children)
             {
                 var childCopy = CloneTree(child.gameObject, map);
