@@ -155,8 +155,6 @@ namespace UnityEngine
             if (playOnAwake) Play();
         }
 
-        public bool isPlaying => IsAlive();
-
         public void Play()
         {
             playing = true;

@@ -75,14 +75,14 @@ public class CrowdTests : ClubTest
         g.Attributes.AddValueToAttribute(A.Drunkenness, 100);
         Assert.Equal(S.Puke, State(g));
         Assert.Equal((75, 50), (Attr(g, A.Drunkenness), Attr(g, A.Tiredness)));
-        Assert.True(g.GetComponent<ParticleSystem>().isPlaying);
+        Assert.True(g.GetComponent<ParticleSystem>().IsAlive());
         Run(19);
         Assert.Equal((S.Puke, 0), (State(g), AppManager.pukes));
         RunUntil(() => State(g) != S.Puke);
         Assert.True(Time.time > 2);
         Assert.Equal((S.GoToDanaceFloor, 1), (State(g), AppManager.pukes));
         Assert.Equal((73, 48, 55), (Attr(g, A.Drunkenness), Attr(g, A.Happiness), Attr(g, A.Tiredness)));
-        Assert.False(g.GetComponent<ParticleSystem>().isPlaying);
+        Assert.False(g.GetComponent<ParticleSystem>().IsAlive());
         Run(1);
         var puke = Assert.Single(probe.seen, c => c.GetComponent<RemoveablePuke>() != null);
         Assert.Equal(new Vector3(2, 0, 3), puke.transform.position);
