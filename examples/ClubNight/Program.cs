@@ -99,7 +99,8 @@ static class Program
     private static void PrintStatus()
     {
         Scenes.Shown.RemoveAll(s => s.go == null);
-        var on = Scenes.Shown.Where(s => s.go.activeInHierarchy).Select(s => s.value == null ? s.label : s.label + " " + s.value());
+        var on = Scenes.Shown.Where(s => s.go.activeInHierarchy)
+            .Select(s => s.value == null ? s.label : s.value() is string value ? s.label + " " + value : null).Where(s => s != null);
         Console.WriteLine($"[{Time.time:F0}s] " + string.Join(" | ", on));
     }
 }
