@@ -26,7 +26,7 @@ public class EndingPageManager : MonoBehaviour
 
     public void StartGame()
     {
-        // An additive load keeps this scene loaded alongside the start scene.
-        SceneManager.LoadScene("startScene", LoadSceneMode.Additive);
+        // A single-mode load replaces this scene with the start scene.
+        SceneManager.LoadScene("startScene");
     }
 }

@@ -38,14 +38,14 @@ public class ScreensTests : ClubTest
     }
 
     [Fact]
-    public void EndPage_StartLoadsTheStartSceneBesideTheEnd()
+    public void EndPage_StartLoadsTheStartSceneInPlaceOfTheEnd()
     {
         var page = New<EndingPageManager>();
         GameObject landing = null;
         StandIn.RegisterScene("startScene", () => landing = new GameObject("landing"));
         page.StartGame();
         Run(1);
-        Assert.True(landing != null && page != null);
+        Assert.True(landing != null && page == null);
     }
 
     [Fact]
