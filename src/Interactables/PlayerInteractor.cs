@@ -59,6 +59,7 @@ namespace Interactables
             {
                 highlightedGrabable?.SwitchHightlight(HighlightStatus.HighlightOff);
                 lockedGrabable?.SwitchHightlight(HighlightStatus.HighlightOff);
+                highlightedGrabable = null;
                 return;
             }
 
@@ -91,6 +92,8 @@ namespace Interactables
 
             if(nearbyGrabables.Count == 0)
             {
+                highlightedGrabable?.SwitchHightlight(HighlightStatus.HighlightOff);
+                highlightedGrabable = null;
                 return;
             }
 

@@ -119,6 +119,19 @@ public class PlayerTests : ClubTest
     }
 
     [Fact]
+    public void GuestsByHand_AGuestWhoWalksOutOfReachIsNoLongerLitNorGrabbed()
+    {
+        var player = Player();
+        var guest = Guest(0, 1.2f);
+        Run(2);
+        guest.transform.position = new Vector3(0, 0, 5);
+        Run(1);
+        Assert.Null(Get<IGrabableObject>(player, "highlightedGrabable"));
+        Press("B");
+        Assert.Null(guest.transform.parent);
+    }
+
+    [Fact]
     public void GuestsByHand_NobodyTakesAHeldGuest_AnotherPlayerTakesAThrownOne()
     {
         var first = Player(0, 0, 1);
