@@ -69,9 +69,9 @@ namespace Interactables
         /// <param name="grabber"></param>
         public void TryToGrabObject(IObjectGrabber grabber)
         {
-            // A different player can take the guest only while it is Thrown; otherwise the current
-            // holder keeps it.
-            if (objectGrabber != null && objectGrabber != grabber)
+            // Any player, the thrower too, can take the guest while it is Thrown; otherwise the
+            // current holder keeps it.
+            if (objectGrabber != null && (objectGrabber != grabber || guestStatus == GuestStatus.Thrown))
             {
                 if (guestStatus != GuestStatus.Thrown)
                 {
