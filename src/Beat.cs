@@ -23,6 +23,11 @@ public class Beat : MonoBehaviour
         DjBox.Instance.OnButtonClicked += OnButtonClicked;
     }
 
+    private void OnDisable()
+    {
+        DjBox.Instance.OnButtonClicked -= OnButtonClicked;
+    }
+
     private void OnButtonClicked(DjBox.InputType inputType)
     {
         // The IsActivated check means a second press, by button or key, cannot raise
