@@ -410,7 +410,7 @@ public class GoToPointInCollider : State<CrowdState>, IUpadateableState
     NavMeshAgent navMeshAgent;
     CrowdState stateAfterDestinationIsReached;
     CrowdAnimationController animationController;
-    private Vector3 randomPointOnDanceFloor;
+    private Vector3 randomPointInCollider;
     private float distanceToChangeState = 0.5f;
 
     float lastDirectionPosition = 0;
@@ -427,10 +427,10 @@ public class GoToPointInCollider : State<CrowdState>, IUpadateableState
 
     public override void OnEnter()
     {
-        randomPointOnDanceFloor = collider.GetRandomPointV3();
+        randomPointInCollider = collider.GetRandomPointV3();
         // Turned on here because a grabbed guest may arrive with the agent disabled.
         navMeshAgent.enabled = true;
-        navMeshAgent.SetDestination(randomPointOnDanceFloor);
+        navMeshAgent.SetDestination(randomPointInCollider);
         if(walkingAnimation == WalkingAnimation.Regular)
         {
             animationController.PlayAnimation(CrowdAnimationController.AnimationType.Walking);
@@ -468,8 +468,8 @@ public class GoToPointInCollider : State<CrowdState>, IUpadateableState
 
         // The height is matched first so that a target point raised above the NavMesh still counts
         // as reached.
-        randomPointOnDanceFloor.y = navMeshAgent.transform.position.y;
-        if (Vector3.Distance(navMeshAgent.transform.position, randomPointOnDanceFloor) <= distanceToChangeState)
+        randomPointInCollider.y = navMeshAgent.transform.position.y;
+        if (Vector3.Distance(navMeshAgent.transform.position, randomPointInCollider) <= distanceToChangeState)
         {
             // The switch calls OnExit, which stops the agent and plays Idle.
             stateManager.SwitchState(stateAfterDestinationIsReached);
