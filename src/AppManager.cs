@@ -46,8 +46,6 @@ public class AppManager : MonoBehaviour
 
     Timer timer;
 
-    private System.TimeSpan spanCache;
-
     private void Start()
     {
         StartCoroutine(AssignHappinessRoutine());
@@ -122,10 +120,8 @@ public class AppManager : MonoBehaviour
 
     public void DisplayTime(float seconds)
     {
-        spanCache = System.TimeSpan.FromSeconds(seconds);
-
         // The colon is escaped because it is not a custom-format specifier; mm wraps at 60
         // minutes.
-        timeText.text = spanCache.ToString(@"mm\:ss");
+        timeText.text = System.TimeSpan.FromSeconds(seconds).ToString(@"mm\:ss");
     }
 }
